@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using UnityEngine;
 
 [Serializable]
@@ -496,6 +497,18 @@ public partial class MainMenu : MonoBehaviour
         {
             PlayerPrefs.SetInt(keyLanguage, 1);
         }
+    }
+
+    /// <summary>
+    /// Writes texts[i] into the TextMesh of titles[i], for every title.
+    /// </summary>
+    private IEnumerator setLanguage(string[] texts)
+    {
+        for (int i = 0; i < titles.Length; i++)
+        {
+            ((TextMesh)titles[i].GetComponent(typeof(TextMesh))).text = texts[i];
+        }
+        yield break;
     }
 
     /// <summary>
