@@ -17,6 +17,7 @@ namespace UnityEngine
 		static List<KeyValuePair<MonoBehaviour, IEnumerator>> coroutines = new List<KeyValuePair<MonoBehaviour, IEnumerator>> ();
 		static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo> ();
 		static GameObject mouseTarget;
+		static bool building;
 		internal static int pendingLevel = -1;
 		public static Action<int> sceneBuilder;
 		public static bool quit;
@@ -51,7 +52,12 @@ namespace UnityEngine
 			mouseTarget = null;
 			pendingLevel = -1;
 			loadedLevel = index;
-			sceneBuilder (index);
+			building = true;
+			try {
+				sceneBuilder (index);
+			} finally {
+				building = false;
+			}
 			foreach (GameObject go in scene.ToArray ())
 				Wake (go);
 		}
@@ -59,7 +65,7 @@ namespace UnityEngine
 		/// <summary>Awake, once, for each behaviour of an active object of the scene.</summary>
 		internal static void Wake (GameObject go)
 		{
-			if (!scene.Contains (go) || !go.activeInHierarchy)
+			if (building || !scene.Contains (go) || !go.activeInHierarchy)
 				return;
 			foreach (Component c in go.components.ToArray ()) {
 				MonoBehaviour b = c as MonoBehaviour;
