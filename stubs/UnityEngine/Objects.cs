@@ -45,7 +45,7 @@ namespace UnityEngine
 				return;
 			obj.destroyed = true;
 			GameObject go = obj as GameObject;
-			if (go != null || obj is Transform) {
+			if (!ReferenceEquals (go, null) || obj is Transform) {
 				go = go ?? ((Transform)obj).gameObject;
 				go.destroyed = true;
 				if (go.transform.parent != null)
