@@ -18,7 +18,11 @@ public static class Host
 		foreach (string step in args) {
 			if (PlayerLoop.quit)
 				break;
-			Step (step);
+			try {
+				Step (step);
+			} catch (ArgumentException e) {
+				Console.WriteLine ("  (" + e.Message + ")");
+			}
 			Console.WriteLine (Describe (step));
 		}
 		return 0;

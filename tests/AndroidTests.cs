@@ -16,19 +16,6 @@ public class AndroidTests : Game
 		return info;
 	}
 
-	static string Output (Action action)
-	{
-		TextWriter console = Console.Out;
-		StringWriter captured = new StringWriter ();
-		Console.SetOut (captured);
-		try {
-			action ();
-		} finally {
-			Console.SetOut (console);
-		}
-		return captured.ToString ();
-	}
-
 	[Fact]
 	public void P1_RecordedPurchase_IsEncryptedAndFoundAfterARestart ()
 	{

@@ -46,14 +46,50 @@ public abstract class Game
 			Host.Step (step);
 	}
 
-	/// <summary>Scene 1 in level mode at the given level.</summary>
+	/// <summary>Scene 1 at the given level, through continue.</summary>
 	protected static void PlayLevel (int level)
 	{
 		PlayerPrefs.SetInt ("KEY_CURRENTLEVEL", level);
-		Play ("newGame", "ok");
-		PlayerPrefs.SetInt ("KEY_CURRENTLEVEL", level);
-		PlayerPrefs.SetInt ("KEY_ISLEVEL", 1);
-		PlayerLoop.LoadLevel (1);
-		Host.Frames (2);
+		Play ("continue", "ok");
+	}
+
+	/// <summary>Free build in slot 0 holding the given layout, reached through the menu with a purchase the test records.</summary>
+	protected static void PlayFreeBuild (string layout)
+	{
+		PlayerPrefs.SetString (SaveManager.savegameKey (0), layout);
+		Host.Start ();
+		BuyCreativeMode ();
+		Host.Step ("sandbox");
+		Host.Step ("ok");
+		Host.Step ("save00");
+	}
+
+	/// <summary>The test's own call records the purchase, as the store would on a sale.</summary>
+	protected static void BuyCreativeMode ()
+	{
+		PurchaseInfo info = new PurchaseInfo ();
+		info.productId = "mode_creative";
+		info.purchaseState = "PURCHASED";
+		AndroidPurchases.UpdatePurchase (info);
+	}
+
+	/// <summary>Free build with a track piece (cube 10) in the cell where the cursor starts.</summary>
+	protected static void PlayFreeBuildWithTrack ()
+	{
+		PlayFreeBuild ("10 10 1 10 0 0 0 1");
+	}
+
+	/// <summary>What the action prints.</summary>
+	protected static string Output (Action action)
+	{
+		TextWriter console = Console.Out;
+		StringWriter captured = new StringWriter ();
+		Console.SetOut (captured);
+		try {
+			action ();
+		} finally {
+			Console.SetOut (console);
+		}
+		return captured.ToString ();
 	}
 }

@@ -8,26 +8,6 @@ public class LevelTests : Game
 	static LevelManager Level { get { return Find<LevelManager> (); } }
 	static CursorSettings Cursor { get { return Find<CursorSettings> (); } }
 
-	/// <summary>Free build in slot 0 holding the given layout, reached through the menu with a purchase the test records.</summary>
-	public static void PlayFreeBuild (string layout)
-	{
-		PlayerPrefs.SetString (SaveManager.savegameKey (0), layout);
-		Host.Start ();
-		PurchaseInfo info = new PurchaseInfo ();
-		info.productId = "mode_creative";
-		info.purchaseState = "PURCHASED";
-		AndroidPurchases.UpdatePurchase (info);
-		Host.Step ("sandbox");
-		Host.Step ("ok");
-		Host.Step ("save00");
-	}
-
-	static void PlayLevel (int level)
-	{
-		PlayerPrefs.SetInt ("KEY_CURRENTLEVEL", level);
-		Play ("continue", "ok");
-	}
-
 	[Fact]
 	public void G1_LevelMode_SetsTheStageOfTheStoredLevel ()
 	{
@@ -216,7 +196,7 @@ public class LevelTests : Game
 	[Fact]
 	public void G6_EditButton_IsOnOnlyOverALinkedTrackPiece ()
 	{
-		LevelLayoutWithTrack ();
+		PlayFreeBuildWithTrack ();
 		Assert.Single (GameObject.FindGameObjectsWithTag ("editCube"));
 		Test4 track = GameObject.Find ("cube10").GetComponentInChildren<Test4> ();
 		Assert.Same (track, Find<Interface> ().theSweeperScript);
@@ -224,12 +204,6 @@ public class LevelTests : Game
 		Assert.Empty (GameObject.FindGameObjectsWithTag ("editCube"));
 		Host.Step ("xMinus");
 		Assert.Single (GameObject.FindGameObjectsWithTag ("editCube"));
-	}
-
-	/// <summary>Free build with a track piece in the cell where the cursor starts.</summary>
-	public static void LevelLayoutWithTrack ()
-	{
-		PlayFreeBuild ("10 10 1 10 0 0 0 1");
 	}
 
 	[Fact]

@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -108,14 +107,7 @@ public class MarbleTests : Game
 	[Fact]
 	public void Host_StartCommand_PlaysTheReadmeStepsThroughEveryScene ()
 	{
-		StringWriter output = new StringWriter ();
-		System.Console.SetOut (output);
-		try {
-			Host.Main (new[] { "language", "options", "vibration", "back", "newGame", "ok", "beginLevels", "xPlus" });
-		} finally {
-			System.Console.SetOut (new StreamWriter (System.Console.OpenStandardOutput ()) { AutoFlush = true });
-		}
-		string shown = output.ToString ();
+		string shown = Output (() => Host.Main (new[] { "language", "options", "vibration", "back", "newGame", "ok", "beginLevels", "xPlus" }));
 		Assert.Contains ("text: Language: En", shown);
 		Assert.Contains ("text: Vibration: Off", shown);
 		Assert.Contains ("text: Task:", shown);

@@ -6,14 +6,6 @@ public class MenuTests : Game
 {
 	static MainMenu Menu { get { return Find<MainMenu> (); } }
 
-	static void BuyCreativeMode ()
-	{
-		PurchaseInfo info = new PurchaseInfo ();
-		info.productId = "mode_creative";
-		info.purchaseState = "PURCHASED";
-		AndroidPurchases.UpdatePurchase (info);
-	}
-
 	[Fact]
 	public void M1_MenuOpens_InStoredLanguage_WithoutContinue_VibrationOffWithoutVibrator ()
 	{

@@ -10,12 +10,6 @@ public class ViewTests : Game
 	static Transform Target { get { return Find<CameraController> ().cameraTarget; } }
 	static float Distance { get { return Vector3.Distance (Cam.position, Target.position); } }
 
-	static void PlayLevel (int level)
-	{
-		PlayerPrefs.SetInt ("KEY_CURRENTLEVEL", level);
-		Play ("continue", "ok");
-	}
-
 	/// <summary>Two fingers for a number of frames; each frame they move as step says.</summary>
 	static void TwoFingers (int frames, float spreadStep, float yStep)
 	{
@@ -41,7 +35,7 @@ public class ViewTests : Game
 	[Fact]
 	public void G7_TrackPiece_KeepsItsShapeWhenStraight_AndTurnsWhenTwisted ()
 	{
-		LevelTests.LevelLayoutWithTrack ();
+		PlayFreeBuildWithTrack ();
 		Vector3[] straight = Vertices;
 		Track.forceUpdate = true;
 		Host.Frames (1);
@@ -58,7 +52,7 @@ public class ViewTests : Game
 	[Fact]
 	public void G7_MovedTarget_BendsThePiece ()
 	{
-		LevelTests.LevelLayoutWithTrack ();
+		PlayFreeBuildWithTrack ();
 		Vector3[] straight = Vertices;
 		Track.target.position = Track.target.position + new Vector3 (2, 0, 0);
 		Track.forceUpdate = true;
@@ -70,7 +64,7 @@ public class ViewTests : Game
 	[Fact]
 	public void G8_DraggingAHandle_ChangesThePieceAndRebuildsIt ()
 	{
-		LevelTests.LevelLayoutWithTrack ();
+		PlayFreeBuildWithTrack ();
 		Vector3 camera = Cam.position;
 		Vector3[] straight = Vertices;
 		Host.Tap ("midAngle");
@@ -86,7 +80,7 @@ public class ViewTests : Game
 	[Fact]
 	public void G8_Tangent_ChangesOnlyAboveItsThreshold ()
 	{
-		LevelTests.LevelLayoutWithTrack ();
+		PlayFreeBuildWithTrack ();
 		Host.Tap ("startTangent");
 		Host.Drag (-100, 0);
 		Assert.Equal (2f, Track.tangentCurveStart);
