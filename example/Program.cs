@@ -98,6 +98,17 @@ public static class Host
 		Frames (1);
 	}
 
+	/// <summary>The first component of type T in the scene, or null.</summary>
+	public static T Find<T> () where T : Component
+	{
+		foreach (GameObject go in PlayerLoop.Objects) {
+			T c = go.GetComponent<T> ();
+			if (c != null)
+				return c;
+		}
+		return null;
+	}
+
 	/// <summary>What the screen shows: the scene, every active text on screen, the stored PlayerPrefs and, in scene 1, the stage.</summary>
 	public static string Describe (string step)
 	{
@@ -115,9 +126,7 @@ public static class Host
 		foreach (KeyValuePair<string, string> kv in PlayerPrefs.All)
 			prefs.Add (kv.Key + "=" + kv.Value.Substring (2));
 		s.AppendLine ("  prefs: " + string.Join (", ", prefs));
-		LevelManager level = null;
-		foreach (GameObject go in PlayerLoop.Objects)
-			level = level ?? go.GetComponent<LevelManager> ();
+		LevelManager level = Find<LevelManager> ();
 		if (level != null) {
 			int tiles = 0, starts = 0, blocs = 0;
 			foreach (GameObject go in PlayerLoop.Objects) {
@@ -125,9 +134,7 @@ public static class Host
 				starts += go.GetComponent<MarbleStart> () != null ? 1 : 0;
 				blocs += go.name == "bloc" ? 1 : 0;
 			}
-			CursorSettings cursor = null;
-			foreach (GameObject go in PlayerLoop.Objects)
-				cursor = cursor ?? go.GetComponent<CursorSettings> ();
+			CursorSettings cursor = Find<CursorSettings> ();
 			s.AppendLine ("  stage: level " + level.levelIndex + ", grid " + level.xTiles + " x " + level.zTiles + " x " + level.yHeight
 				+ ", tiles " + tiles + ", checkpoints left " + GameObject.FindGameObjectsWithTag ("checkpoint").Length
 				+ ", marble starts " + starts + ", blocs " + blocs);

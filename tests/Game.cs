@@ -23,16 +23,6 @@ public abstract class Game
 		Time.time = 0;
 	}
 
-	protected static T Find<T> () where T : Component
-	{
-		foreach (GameObject go in PlayerLoop.Objects) {
-			T c = go.GetComponent<T> ();
-			if (c != null)
-				return c;
-		}
-		return null;
-	}
-
 	protected static GameObject Tagged (string tag)
 	{
 		return GameObject.FindGameObjectsWithTag (tag) [0];

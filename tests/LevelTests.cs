@@ -5,8 +5,8 @@ using Xunit;
 /// <summary>Scene 1: stage setup, floor, pieces, checkpoints, cursor, edit button (JOBS G1 to G6, G14).</summary>
 public class LevelTests : Game
 {
-	static LevelManager Level { get { return Find<LevelManager> (); } }
-	static CursorSettings Cursor { get { return Find<CursorSettings> (); } }
+	static LevelManager Level { get { return Host.Find<LevelManager> (); } }
+	static CursorSettings Cursor { get { return Host.Find<CursorSettings> (); } }
 
 	[Fact]
 	public void G1_LevelMode_SetsTheStageOfTheStoredLevel ()
@@ -75,11 +75,11 @@ public class LevelTests : Game
 	public void G3_StagePieces_StandAtTheStagesPositions ()
 	{
 		PlayLevel (2);
-		CheckPointGenerator generator = Find<CheckPointGenerator> ();
+		CheckPointGenerator generator = Host.Find<CheckPointGenerator> ();
 		Assert.Single (generator.checkPointsObj);
 		Assert.Equal (new Vector3 (12, 1, 2), generator.checkPointsObj [0].transform.position);
 		Assert.Equal ("checkpoint", generator.checkPointsObj [0].tag);
-		MarbleStart start = Find<MarbleStart> ();
+		MarbleStart start = Host.Find<MarbleStart> ();
 		Assert.Equal (new Vector3 (0, 7, 0), start.transform.position);
 		Assert.Equal ("marbleStart", start.name);
 		Assert.False (start.GetComponent<ID> ().isTouchable);
@@ -95,9 +95,9 @@ public class LevelTests : Game
 	public void G4_ReachingEveryCheckpoint_RaisesTheLevelAndShowsDone ()
 	{
 		PlayLevel (1);
-		GameObject[] checkpoints = Find<CheckPointGenerator> ().checkPointsObj;
+		GameObject[] checkpoints = Host.Find<CheckPointGenerator> ().checkPointsObj;
 		Collider marble = GameObject.Find ("Marble").GetComponent<Collider> ();
-		checkpoints [0].SendMessage ("OnTriggerEnter", Find<Camera> ().GetComponent<Collider> ());
+		checkpoints [0].SendMessage ("OnTriggerEnter", Host.Find<Camera> ().GetComponent<Collider> ());
 		checkpoints [0].SendMessage ("OnTriggerEnter", checkpoints [1].GetComponent<Collider> ());
 		Assert.Equal (2, GameObject.FindGameObjectsWithTag ("checkpoint").Length);
 		checkpoints [0].SendMessage ("OnTriggerEnter", marble);
@@ -148,7 +148,7 @@ public class LevelTests : Game
 		PlayLevel (1);
 		GameObject piece = (GameObject)Object.Instantiate (Level.cubeArray [10], Cursor.transform.position, Quaternion.identity);
 		piece.transform.parent = Cursor.transform;
-		Find<MenuController> ().changeTagsRecursively (piece.transform, "cursor");
+		Host.Find<MenuController> ().changeTagsRecursively (piece.transform, "cursor");
 		Host.Step ("rotateItems");
 		Assert.False (Cursor.move);
 		Test4 track = piece.GetComponentInChildren<Test4> ();
@@ -199,7 +199,7 @@ public class LevelTests : Game
 		PlayFreeBuildWithTrack ();
 		Assert.Single (GameObject.FindGameObjectsWithTag ("editCube"));
 		Test4 track = GameObject.Find ("cube10").GetComponentInChildren<Test4> ();
-		Assert.Same (track, Find<Interface> ().theSweeperScript);
+		Assert.Same (track, Host.Find<Interface> ().theSweeperScript);
 		Host.Step ("xPlus");
 		Assert.Empty (GameObject.FindGameObjectsWithTag ("editCube"));
 		Host.Step ("xMinus");
@@ -210,7 +210,7 @@ public class LevelTests : Game
 	public void G14_DetectAndDelete_ReadsTheLevelFlagAndClearsItsCount ()
 	{
 		PlayLevel (1);
-		DetectAndDelete detect = Find<DetectAndDelete> ();
+		DetectAndDelete detect = Host.Find<DetectAndDelete> ();
 		FieldInfo count = typeof(DetectAndDelete).GetField ("numberOfDeletedMarbles", BindingFlags.NonPublic | BindingFlags.Instance);
 		Assert.True ((bool)typeof(DetectAndDelete).GetField ("isLevel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue (detect));
 		count.SetValue (detect, 3);

@@ -8,7 +8,7 @@ public class MarbleTests : Game
 
 	static GameObject Piece (int id)
 	{
-		return (GameObject)Object.Instantiate (Find<LevelManager> ().cubeArray [id], new Vector3 (0, 1, 0), Quaternion.identity);
+		return (GameObject)Object.Instantiate (Host.Find<LevelManager> ().cubeArray [id], new Vector3 (0, 1, 0), Quaternion.identity);
 	}
 
 	static Collision Contact (params Vector3[] normals)
@@ -29,7 +29,7 @@ public class MarbleTests : Game
 		Assert.Equal (new Vector3 (6, 0, 0), Marble.velocity);
 		accelerator.SendMessage ("OnTriggerEnter", Marble.GetComponent<Collider> ());
 		Assert.Equal (new Vector3 (15, 0, 0), Marble.velocity);
-		accelerator.SendMessage ("OnTriggerEnter", Find<CheckPoint> ().GetComponent<Collider> ());
+		accelerator.SendMessage ("OnTriggerEnter", Host.Find<CheckPoint> ().GetComponent<Collider> ());
 		Assert.Equal (new Vector3 (15, 0, 0), Marble.velocity);
 	}
 
@@ -45,7 +45,7 @@ public class MarbleTests : Game
 	public void G12_Marble_StaysAwakeAndTurnsItsCameraToItsMotion ()
 	{
 		Play ("newGame", "ok", "beginLevels");
-		MarbleCam1 cam = Find<MarbleCam1> ();
+		MarbleCam1 cam = Host.Find<MarbleCam1> ();
 		Marble.Sleep ();
 		Host.Frames (1);
 		Assert.False (Marble.IsSleeping ());
@@ -65,7 +65,7 @@ public class MarbleTests : Game
 	public void G12_MarbleSound_ClicksOnFirstContactButNotWithinATenthOfASecond ()
 	{
 		Play ("newGame", "ok", "beginLevels");
-		MarbleSound sound = Find<MarbleSound> ();
+		MarbleSound sound = Host.Find<MarbleSound> ();
 		Marble.velocity = new Vector3 (12, 0, 0);
 		Marble.SendMessage ("OnCollisionEnter", Contact (Vector3.up));
 		Host.Frames (1);
@@ -97,7 +97,7 @@ public class MarbleTests : Game
 		Transform wheel = Piece (7).transform.GetChild (0);
 		Host.Frames (30);
 		Assert.Equal (352f, wheel.localEulerAngles.y, 1);
-		Init init = Find<Init> ();
+		Init init = Host.Find<Init> ();
 		init.initialize ();
 		Assert.Same (init.collMat, init.sweepModel.GetComponent<MeshCollider> ().material);
 		Assert.True (init.sweepModel.GetComponent<MeshCollider> ().smoothSphereCollisions);

@@ -4,7 +4,7 @@ using Xunit;
 /// <summary>Scene 0, the main menu (JOBS M1 to M8).</summary>
 public class MenuTests : Game
 {
-	static MainMenu Menu { get { return Find<MainMenu> (); } }
+	static MainMenu Menu { get { return Host.Find<MainMenu> (); } }
 
 	[Fact]
 	public void M1_MenuOpens_InStoredLanguage_WithoutContinue_VibrationOffWithoutVibrator ()
@@ -52,7 +52,7 @@ public class MenuTests : Game
 		Host.Step ("ok");
 		Assert.Equal (1, PlayerLoop.loadedLevel);
 		Assert.Equal (1, PlayerPrefs.GetInt ("KEY_ISLEVEL"));
-		Assert.Equal (2, Find<LevelManager> ().levelIndex);
+		Assert.Equal (2, Host.Find<LevelManager> ().levelIndex);
 	}
 
 	[Fact]
@@ -85,7 +85,7 @@ public class MenuTests : Game
 		Assert.Equal (1, PlayerLoop.loadedLevel);
 		Assert.Equal (1, PlayerPrefs.GetInt ("KEY_CURRENTLEVEL"));
 		Assert.Equal (1, PlayerPrefs.GetInt ("KEY_ISLEVEL"));
-		Assert.Equal (1, Find<LevelManager> ().levelIndex);
+		Assert.Equal (1, Host.Find<LevelManager> ().levelIndex);
 	}
 
 	[Fact]
@@ -133,7 +133,7 @@ public class MenuTests : Game
 		Assert.Equal (1, PlayerLoop.loadedLevel);
 		Assert.Equal (1, PlayerPrefs.GetInt ("KEY_SAVEGAME"));
 		Assert.Equal (0, PlayerPrefs.GetInt ("KEY_ISLEVEL"));
-		Assert.Equal (3529, Find<LevelManager> ().levelIndex);
+		Assert.Equal (3529, Host.Find<LevelManager> ().levelIndex);
 	}
 
 	[Fact]

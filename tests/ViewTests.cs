@@ -7,7 +7,7 @@ public class ViewTests : Game
 	static Test4 Track { get { return GameObject.Find ("cube10").GetComponentInChildren<Test4> (); } }
 	static Vector3[] Vertices { get { return Track.GetComponent<MeshFilter> ().mesh.vertices; } }
 	static Transform Cam { get { return Camera.main.transform; } }
-	static Transform Target { get { return Find<CameraController> ().cameraTarget; } }
+	static Transform Target { get { return Host.Find<CameraController> ().cameraTarget; } }
 	static float Distance { get { return Vector3.Distance (Cam.position, Target.position); } }
 
 	/// <summary>Two fingers for a number of frames; each frame they move as step says.</summary>
@@ -99,7 +99,7 @@ public class ViewTests : Game
 		Host.Drag (100, 0);
 		Assert.True (Vector3.Distance (Cam.position, new Vector3 (5, 15 * Mathf.Sin (45), -15 * Mathf.Cos (45))) > 3);
 		Assert.Equal (15f, Distance, 3);
-		Assert.Equal (Quaternion.Inverse (Cam.rotation) * Vector3.forward, Find<CameraController> ().testCube.forward);
+		Assert.Equal (Quaternion.Inverse (Cam.rotation) * Vector3.forward, Host.Find<CameraController> ().testCube.forward);
 	}
 
 	[Fact]
@@ -130,7 +130,7 @@ public class ViewTests : Game
 	public void G10_MenuHitTest_SetsIsMenuItemOnlyOnAMenuItem ()
 	{
 		PlayLevel (1);
-		InputController input = Find<InputController> ();
+		InputController input = Host.Find<InputController> ();
 		Host.Tap ("yPlus");
 		Assert.True (input.isMenuItem);
 		Input.mousePosition = new Vector3 (50, 50, 0);

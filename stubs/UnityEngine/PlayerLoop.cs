@@ -67,15 +67,19 @@ namespace UnityEngine
 		{
 			if (building || !scene.Contains (go) || !go.activeInHierarchy)
 				return;
-			foreach (Component c in go.components.ToArray ()) {
-				MonoBehaviour b = c as MonoBehaviour;
-				if (b != null && !b.awoken) {
-					b.awoken = true;
-					Send (b, "Awake", new object[0]);
-				}
-			}
+			foreach (Component c in go.components.ToArray ())
+				if (c is MonoBehaviour)
+					Awaken ((MonoBehaviour)c);
 			foreach (Transform child in go.transform)
 				Wake (child.gameObject);
+		}
+
+		static void Awaken (MonoBehaviour b)
+		{
+			if (!b.awoken) {
+				b.awoken = true;
+				Send (b, "Awake", new object[0]);
+			}
 		}
 
 		/// <summary>A copy of the object with its children, components and their fields, put into the scene.</summary>
@@ -185,10 +189,7 @@ namespace UnityEngine
 			List<MonoBehaviour> fresh;
 			while ((fresh = Live ().FindAll (b => !b.started)).Count > 0)
 				foreach (MonoBehaviour b in fresh) {
-					if (!b.awoken) {
-						b.awoken = true;
-						Send (b, "Awake", new object[0]);
-					}
+					Awaken (b);
 					b.started = true;
 					Send (b, "Start", new object[0]);
 				}
