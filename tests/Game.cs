@@ -48,9 +48,7 @@ public abstract class Game
 	{
 		PlayerPrefs.SetString (SaveManager.savegameKey (0), layout);
 		Host.Start ();
-		BuyCreativeMode ();
-		Host.Step ("sandbox");
-		Host.Step ("ok");
+		OpenSlots ();
 		Host.Step ("save00");
 	}
 
@@ -61,6 +59,14 @@ public abstract class Game
 		info.productId = "mode_creative";
 		info.purchaseState = "PURCHASED";
 		AndroidPurchases.UpdatePurchase (info);
+	}
+
+	/// <summary>With the purchase recorded, sandbox then ok opens the save slots.</summary>
+	protected static void OpenSlots ()
+	{
+		BuyCreativeMode ();
+		Host.Step ("sandbox");
+		Host.Step ("ok");
 	}
 
 	/// <summary>Free build with a track piece (cube 10) in the cell where the cursor starts.</summary>

@@ -126,9 +126,7 @@ public class MenuTests : Game
 	public void M6_SaveSlot_WithPurchaseStartsFreeBuildInThatSlot ()
 	{
 		Host.Start ();
-		BuyCreativeMode ();
-		Host.Step ("sandbox");
-		Host.Step ("ok");
+		OpenSlots ();
 		Host.Step ("save01");
 		Assert.Equal (1, PlayerLoop.loadedLevel);
 		Assert.Equal (1, PlayerPrefs.GetInt ("KEY_SAVEGAME"));
@@ -140,9 +138,7 @@ public class MenuTests : Game
 	public void M6_SaveSlot_WithoutPurchaseLoadsTheStore ()
 	{
 		Host.Start ();
-		BuyCreativeMode ();
-		Host.Step ("sandbox");
-		Host.Step ("ok");
+		OpenSlots ();
 		AndroidPurchases.Instance.PurchaseInfos.Clear ();
 		Host.Step ("save00");
 		Assert.Equal (2, PlayerLoop.loadedLevel);
@@ -157,9 +153,7 @@ public class MenuTests : Game
 		Assert.False (Menu.deleteSymbols [0].active);
 		Assert.True (Menu.deleteSymbols [1].active);
 		Assert.False (Menu.deleteSymbols [2].active);
-		BuyCreativeMode ();
-		Host.Step ("sandbox");
-		Host.Step ("ok");
+		OpenSlots ();
 		Host.Step ("delete_s1");
 		Assert.True (Menu.okGroups [1].active);
 		Assert.False (Menu.okGroups [0].active);
