@@ -47,6 +47,12 @@ public class ViewTests : Game
 		Assert.Equal (straight [0], Vertices [0]);
 		Assert.Equal (new Vector3 (-0.5f, 1, 0.5f), Vertices [8]);
 		Assert.Equal (Vertices [8], Track.GetComponent<MeshCollider> ().sharedMesh.vertices [8]);
+		Track.midAngle = 0;
+		Track.endAngle = 90;
+		Track.forceUpdate = true;
+		Host.Frames (1);
+		Assert.Equal (straight [8], Vertices [8]);
+		Assert.Equal (new Vector3 (-0.5f, 2, 0.5f), Vertices [16]);
 	}
 
 	[Fact]

@@ -234,7 +234,7 @@ public class Test4 : MonoBehaviour
         }
         else
         {
-            temp = (a - (steps + 1 - (remain))) / ((steps + 1 - (remain))-1);
+            temp = (a - (remain)) / ((steps + 1 - (remain))-1);
 
             final = midAngle * (2 * Mathf.Pow(temp, 3) - 3 * Mathf.Pow(temp, 2) + 1);
             final += endAngle * (-2 * Mathf.Pow(temp, 3) + 3 * Mathf.Pow(temp, 2));
