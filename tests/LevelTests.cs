@@ -108,6 +108,17 @@ public class LevelTests : Game
 		Assert.Equal (2, PlayerPrefs.GetInt ("KEY_CURRENTLEVEL"));
 		Assert.Equal (2, Level.levelIndex);
 		Assert.Single (GameObject.FindGameObjectsWithTag ("next"));
+
+		// With every level done (21), level mode plays the last level, and finishing it again keeps 21.
+		PlayerPrefs.SetInt ("KEY_CURRENTLEVEL", 21);
+		PlayerLoop.LoadLevel (1);
+		Host.Frames (1);
+		Assert.Equal (20, Level.levelIndex);
+		marble = GameObject.Find ("Marble").GetComponent<Collider> ();
+		foreach (GameObject checkpoint in Host.Find<CheckPointGenerator> ().checkPointsObj)
+			checkpoint.SendMessage ("OnTriggerEnter", marble);
+		Assert.Equal (21, PlayerPrefs.GetInt ("KEY_CURRENTLEVEL"));
+		Assert.Single (GameObject.FindGameObjectsWithTag ("next"));
 	}
 
 	[Fact]
@@ -189,6 +200,15 @@ public class LevelTests : Game
 		Assert.True (Cursor.checkIfPlaceable ());
 		held.transform.position = new Vector3 (12, 5, 2);
 		Assert.False (Cursor.checkIfPlaceable ());
+		// A piece of two cells turned so that one lies below the floor, then back.
+		held.transform.position = new Vector3 (2, 1, 2);
+		inner.transform.position = new Vector3 (0, 1, 2);
+		Cursor.move = false;
+		Cursor.moveCursor ("xMinus");
+		Assert.Equal (new Vector3 (2, -1, 2), inner.transform.position);
+		Assert.False (Cursor.checkIfPlaceable ());
+		Cursor.moveCursor ("xPlus");
+		Assert.True (Cursor.checkIfPlaceable ());
 		Cursor.deleteCursor ();
 		Assert.Null (Cursor.getCursorObj ("cursor"));
 	}

@@ -100,10 +100,10 @@ public class ViewTests : Game
 	{
 		PlayLevel (1);
 		Assert.Equal (new Vector3 (5, 0, 0), Target.position);
-		Assert.Equal (new Vector3 (5, 15 * Mathf.Sin (45), -15 * Mathf.Cos (45)), Cam.position);
+		Assert.Equal (new Vector3 (5, 10.606602f, -10.606602f), Cam.position);
 		Input.mousePosition = new Vector3 (50, 50, 0);
 		Host.Drag (100, 0);
-		Assert.True (Vector3.Distance (Cam.position, new Vector3 (5, 15 * Mathf.Sin (45), -15 * Mathf.Cos (45))) > 3);
+		Assert.True (Vector3.Distance (Cam.position, new Vector3 (5, 10.606602f, -10.606602f)) > 3);
 		Assert.Equal (15f, Distance, 3);
 		Assert.Equal (Quaternion.Inverse (Cam.rotation) * Vector3.forward, Host.Find<CameraController> ().testCube.forward);
 	}
@@ -137,6 +137,13 @@ public class ViewTests : Game
 	{
 		PlayLevel (1);
 		InputController input = Host.Find<InputController> ();
+		Host.Tap ("yPlus");
+		Assert.True (input.isMenuItem);
+		// A collider on another layer in the menu camera's view does not hide the menu item.
+		GameObject stageBox = new GameObject ("stageBox");
+		stageBox.AddComponent<BoxCollider> ();
+		stageBox.layer = 8;
+		stageBox.transform.position = Vector3.Lerp (Scenes.menuCamera.transform.position, Tagged ("yPlus").transform.position, 0.5f);
 		Host.Tap ("yPlus");
 		Assert.True (input.isMenuItem);
 		Input.mousePosition = new Vector3 (50, 50, 0);

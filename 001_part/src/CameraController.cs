@@ -38,7 +38,7 @@ public class CameraController : MonoBehaviour
 				
 				// Centre of the tile grid. Example: xTiles 5 with offset 2 gives x = 4.
 				cameraTarget.transform.position = new Vector3 ((xMaxcam - 1) * offsetcam / 2f, 0, (zMaxcam - 1) * offsetcam / 2f);
-				this.transform.position = cameraTarget.transform.position + new Vector3 (0, 15 * Mathf.Sin (45), -15 * Mathf.Cos (45));
+				this.transform.position = cameraTarget.transform.position + new Vector3 (0, 15 * Mathf.Sin (45 * Mathf.Deg2Rad), -15 * Mathf.Cos (45 * Mathf.Deg2Rad));
 				this.transform.LookAt (cameraTarget);
 				testCube.rotation = Quaternion.identity;
 				// testCube always holds the inverse of the camera rotation, and is reset after

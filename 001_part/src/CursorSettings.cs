@@ -118,10 +118,10 @@ public class CursorSettings : MonoBehaviour
 				bool cursorInBound=false;
 				GameObject temp = getCursorObj ("cursor");
 				foreach (GameObject i in cursors) {
-						if (i.transform.position.x % 2 == 0) {
-								if (i.transform.position.y % 2 == 1) {
-										if (i.transform.position.z % 2 == 0) {
-												if (i.transform.position.x >= 0 && i.transform.position.x <= cubeWidth * (xSteps - 1) && i.transform.position.z >= 0 && i.transform.position.z <= cubeWidth * (zSteps - 1) && i.transform.position.y >= 1 && i.transform.position.y <= cubeWidth * (yCubeLevels - 1) + 1) {
+						if (modulo (i.transform.position.x, 2) == 0) {
+								if (modulo (i.transform.position.y, 2) == 1) {
+										if (modulo (i.transform.position.z, 2) == 0) {
+												if (Mathf.Round (i.transform.position.x) >= 0 && Mathf.Round (i.transform.position.x) <= cubeWidth * (xSteps - 1) && Mathf.Round (i.transform.position.z) >= 0 && Mathf.Round (i.transform.position.z) <= cubeWidth * (zSteps - 1) && Mathf.Round (i.transform.position.y) >= 1 && Mathf.Round (i.transform.position.y) <= cubeWidth * (yCubeLevels - 1) + 1) {
 														cursorInBound= true; // placeable
 												} else {
 														cursorInBound= false; // cursor out of bounds

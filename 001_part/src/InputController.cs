@@ -37,7 +37,7 @@ public class InputController : MonoBehaviour {
 			
 			// The menu camera is cast every click, whether or not the main camera is active.
 			Ray rayMenu = menuCam.ScreenPointToRay(Input.mousePosition);
-			if (Physics.Raycast (rayMenu, out hitMenu, layerMaskMenu)) {
+			if (Physics.Raycast (rayMenu, out hitMenu, Mathf.Infinity, layerMaskMenu)) {
 				if (hitMenu.collider.tag == "setCube" || 
 				    hitMenu.collider.tag == "magnet" ||
 				    hitMenu.collider.tag == "rotateItems" ||

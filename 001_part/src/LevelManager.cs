@@ -174,7 +174,7 @@ public class LevelManager : MonoBehaviour
 		// touches the saved level.
 		if (_bIsLevel){
 			if (PlayerPrefs.HasKey (_keyCurrentLevel))
-				_levelIndex = PlayerPrefs.GetInt (keyCurrentLevel);
+				_levelIndex = Mathf.Min (PlayerPrefs.GetInt (keyCurrentLevel), _numberOfLevels);
 			else {
 				// On a first run in level mode, level 1 is written back so later reads and
 				// setCheckPointOk find the key.
@@ -789,8 +789,8 @@ public class LevelManager : MonoBehaviour
 		// called after each checkpoint is reached.
 		if (GameObject.FindGameObjectsWithTag ("checkpoint").Length == 0) {
 			// The saved level is raised from its stored value, not from _levelIndex. A missing key
-			// reads as 0 and becomes 1. Nothing here stops it from going past numberOfLevels.
-			PlayerPrefs.SetInt (_keyCurrentLevel, 1 + PlayerPrefs.GetInt (_keyCurrentLevel));
+			// reads as 0 and becomes 1. It stops at numberOfLevels + 1, which means all are done.
+			PlayerPrefs.SetInt (_keyCurrentLevel, Mathf.Min (1 + PlayerPrefs.GetInt (_keyCurrentLevel), _numberOfLevels + 1));
 			// _levelIndex is kept in step with the saved value, but the stage data above is not
 			// rebuilt until Awake runs again.
 			_levelIndex ++;

@@ -10,6 +10,7 @@ namespace UnityEngine
 	{
 		public const float Deg2Rad = (float)(Math.PI / 180.0);
 		public const float Rad2Deg = (float)(180.0 / Math.PI);
+		public const float Infinity = float.PositiveInfinity;
 		public static float Sin (float f) { return (float)Math.Sin (f); }
 		public static float Cos (float f) { return (float)Math.Cos (f); }
 		public static float Sqrt (float f) { return (float)Math.Sqrt (f); }
@@ -20,6 +21,7 @@ namespace UnityEngine
 		public static float Round (float f) { return (float)Math.Round (f, MidpointRounding.ToEven); }
 		public static int RoundToInt (float f) { return (int)Round (f); }
 		public static float Min (float a, float b) { return a < b ? a : b; }
+		public static int Min (int a, int b) { return a < b ? a : b; }
 		public static float Max (float a, float b) { return a > b ? a : b; }
 		public static float Clamp (float v, float min, float max) { return v < min ? min : (v > max ? max : v); }
 		public static int Clamp (int v, int min, int max) { return v < min ? min : (v > max ? max : v); }

@@ -424,15 +424,15 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public static bool Raycast (Ray ray, out RaycastHit hit) { return Raycast (ray, out hit, float.PositiveInfinity); }
+		public static bool Raycast (Ray ray, out RaycastHit hit) { return Raycast (ray, out hit, float.PositiveInfinity, -1); }
 
-		/// <summary>The nearest active collider whose box the ray meets within distance.</summary>
-		public static bool Raycast (Ray ray, out RaycastHit hit, float distance)
+		/// <summary>The nearest active collider, on a layer in layerMask, whose box the ray meets within distance.</summary>
+		public static bool Raycast (Ray ray, out RaycastHit hit, float distance, int layerMask)
 		{
 			hit = default(RaycastHit);
 			float best = distance;
 			foreach (GameObject go in PlayerLoop.scene.ToArray ()) {
-				if (!go.activeInHierarchy)
+				if (!go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0)
 					continue;
 				foreach (Component c in go.components.ToArray ()) {
 					Collider col = c as Collider;
