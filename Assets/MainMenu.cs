@@ -5,14 +5,6 @@ using UnityEngine;
 [Serializable]
 public partial class MainMenu : MonoBehaviour
 {
-    private enum viewMode
-    {
-        main,
-        saves,
-        desc,
-        allDone,
-        options
-    }
     private int numberOfLevels = 20;
     public Transform menuHolder;
     private Vector3 okPos = new Vector3(14f, 3.2f, 0f);
@@ -96,27 +88,26 @@ public partial class MainMenu : MonoBehaviour
     /// </summary>
     public virtual void Awake()
     {
-        MainMenu menu = this;
-        theMenuSaveManager = ((MenuSaveManager)gameObject.GetComponent(typeof(MenuSaveManager)));
-        int num = 0;
+        theMenuSaveManager = (MenuSaveManager)gameObject.GetComponent(typeof(MenuSaveManager));
+        int vibration = 0;
         if (SystemInfo.supportsVibration)
         {
             vibraSupported = true;
         }
         if (PlayerPrefs.HasKey(keyVibration))
         {
-            num = PlayerPrefs.GetInt(keyVibration);
+            vibration = PlayerPrefs.GetInt(keyVibration);
         }
         else if (vibraSupported)
         {
             // With no stored choice, vibration defaults to on only where the device supports it.
-            num = 1;
+            vibration = 1;
         }
         else
         {
-            num = 0;
+            vibration = 0;
         }
-        if ((num == 1) && vibraSupported)
+        if ((vibration == 1) && vibraSupported)
         {
             vibraSettings = true;
             PlayerPrefs.SetInt(keyVibration, 1);
@@ -133,7 +124,7 @@ public partial class MainMenu : MonoBehaviour
         }
         // Must run after vibraSettings is resolved above, because initLanguage picks the vibration
         // label from it.
-        menu.initLanguage();
+        initLanguage();
     }
 
     public virtual void Start()
@@ -146,7 +137,6 @@ public partial class MainMenu : MonoBehaviour
     /// </summary>
     public virtual void Update()
     {
-        MainMenu menu = this;
         // Both timers stop at 2; Lerp clamps t to 1, so once a timer passes 1 the object snaps
         // exactly onto its target and the inequality checks stop firing.
         if (!(timer >= 2f))
@@ -207,15 +197,15 @@ public partial class MainMenu : MonoBehaviour
                 }
                 else if (tag == "ok")
                 {
-                    menu.proceed(selectedMode);
+                    proceed(selectedMode);
                 }
                 else if (tag == "language")
                 {
                     if (german)
                     {
                         german = false;
-                        StartCoroutine_Auto(menu.setLanguage(englishTitles));
-                        menu.saveLanguage("english");
+                        StartCoroutine_Auto(setLanguage(englishTitles));
+                        saveLanguage("english");
                         // The vibration label is rebuilt from the new language's array so it keeps
                         // showing the current on/off state.
                         if (vibraSettings)
@@ -230,8 +220,8 @@ public partial class MainMenu : MonoBehaviour
                     else
                     {
                         german = true;
-                        StartCoroutine_Auto(menu.setLanguage(germanTitles));
-                        menu.saveLanguage("german");
+                        StartCoroutine_Auto(setLanguage(germanTitles));
+                        saveLanguage("german");
                         if (vibraSettings)
                         {
                             vibrationText.text = vibrationTextDE[0];
@@ -343,19 +333,19 @@ public partial class MainMenu : MonoBehaviour
                     deleteSavegame = 0;
                     // Shows only the confirm group for the chosen slot and remembers the slot for
                     // "delete_ok".
-                    menu.setVisibility(okGroups, 0);
+                    setVisibility(okGroups, 0);
                 }
                 else if (tag == "delete_s1")
                 {
                     deletingText.gameObject.active = true;
                     deleteSavegame = 1;
-                    menu.setVisibility(okGroups, 1);
+                    setVisibility(okGroups, 1);
                 }
                 else if (tag == "delete_s2")
                 {
                     deletingText.gameObject.active = true;
                     deleteSavegame = 2;
-                    menu.setVisibility(okGroups, 2);
+                    setVisibility(okGroups, 2);
                 }
                 else if (tag == "delete_ok")
                 {
@@ -371,30 +361,29 @@ public partial class MainMenu : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.Escape))
         {
             // Back quits from the main panel; on any other panel it slides back to the main panel.
-            viewMode mode = currentMode;
-            if (mode == viewMode.main)
+            if (currentMode == viewMode.main)
             {
                 Application.Quit();
             }
-            else if (mode == viewMode.saves)
+            else if (currentMode == viewMode.saves)
             {
                 currentMode = viewMode.main;
                 currentPos = mainPos;
                 mainTimer = 0;
             }
-            else if (mode == viewMode.desc)
+            else if (currentMode == viewMode.desc)
             {
                 currentMode = viewMode.main;
                 currentPos = mainPos;
                 mainTimer = 0;
             }
-            else if (mode == viewMode.allDone)
+            else if (currentMode == viewMode.allDone)
             {
                 currentMode = viewMode.main;
                 currentPos = mainPos;
                 mainTimer = 0;
             }
-            else if (mode == viewMode.options)
+            else if (currentMode == viewMode.options)
             {
                 currentMode = viewMode.main;
                 currentPos = mainPos;
@@ -409,14 +398,13 @@ public partial class MainMenu : MonoBehaviour
     /// </summary>
     private void proceed(int mode)
     {
-        int num = mode;
-        if (num == 0)
+        if (mode == 0)
         {
             currentPos = descriptionPos;
             mainTimer = 0;
             currentMode = viewMode.desc;
         }
-        else if (num == 1)
+        else if (mode == 1)
         {
             // A stored level of numberOfLevels + 1, which is 21, means every level is finished, so
             // the completion panel appears instead of loading.
@@ -433,7 +421,7 @@ public partial class MainMenu : MonoBehaviour
                 Application.LoadLevel(1);
             }
         }
-        else if (num == 2)
+        else if (mode == 2)
         {
             currentPos = savePos;
             mainTimer = 0;
@@ -447,21 +435,19 @@ public partial class MainMenu : MonoBehaviour
     /// </summary>
     private void initLanguage()
     {
-        MainMenu menu = this;
-        int num = 0;
+        int language = 0;
         if (PlayerPrefs.HasKey(keyLanguage))
         {
-            num = PlayerPrefs.GetInt(keyLanguage);
+            language = PlayerPrefs.GetInt(keyLanguage);
         }
         else
         {
             PlayerPrefs.SetInt(keyLanguage, 0);
         }
-        int num2 = num;
-        if (num2 == 0)
+        if (language == 0)
         {
             german = true;
-            base.StartCoroutine(menu.setLanguage(germanTitles));
+            StartCoroutine(setLanguage(germanTitles));
             if (vibraSettings)
             {
                 vibrationText.text = vibrationTextDE[0];
@@ -471,10 +457,10 @@ public partial class MainMenu : MonoBehaviour
                 vibrationText.text = vibrationTextDE[1];
             }
         }
-        else if (num2 == 1)
+        else if (language == 1)
         {
             german = false;
-            base.StartCoroutine(menu.setLanguage(englishTitles));
+            StartCoroutine(setLanguage(englishTitles));
             if (vibraSettings)
             {
                 vibrationText.text = vibrationTextEN[0];
@@ -488,12 +474,11 @@ public partial class MainMenu : MonoBehaviour
 
     private void saveLanguage(string lang)
     {
-        string text = lang;
-        if (text == "german")
+        if (lang == "german")
         {
             PlayerPrefs.SetInt(keyLanguage, 0);
         }
-        else if (text == "english")
+        else if (lang == "english")
         {
             PlayerPrefs.SetInt(keyLanguage, 1);
         }
@@ -524,12 +509,9 @@ public partial class MainMenu : MonoBehaviour
     /// </summary>
     private void setVisibility(GameObject[] items, int vis)
     {
-        int num = 0;
-        GameObject[] array = items;
-        for (num = 0; num < array.Length; num++)
+        foreach (GameObject item in items)
         {
-            GameObject gameObject = array[num];
-            gameObject.active = false;
+            item.active = false;
         }
         items[vis].active = true;
     }
