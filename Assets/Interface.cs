@@ -25,24 +25,24 @@ public class Interface : MonoBehaviour
         {
             if (Input.GetMouseButtonDown(0) && (Input.touchCount == 1 || !multiTouch))
             {
-                Ray ray = menuCamera.ScreenPointToRay((Vector3) Input.mousePosition);
+                Ray ray = menuCamera.ScreenPointToRay(Input.mousePosition);
                 RaycastHit hit = new RaycastHit();
                 // A drag starts only on a collider with one of the five handle tags, and only when
                 // no drag is already active.
-                if (Physics.Raycast(ray, out hit) && (hit.collider.tag != null && hit.collider.tag == "startTangent" || hit.collider.tag != null && hit.collider.tag == "targetTangent" || hit.collider.tag != null && hit.collider.tag == "startAngle" || hit.collider.tag != null && hit.collider.tag == "midAngle" || hit.collider.tag != null && hit.collider.tag == "targetAngle") && !touchStarted)
+                if (Physics.Raycast(ray, out hit) && (hit.collider.tag == "startTangent" || hit.collider.tag == "targetTangent" || hit.collider.tag == "startAngle" || hit.collider.tag == "midAngle" || hit.collider.tag == "targetAngle") && !touchStarted)
                 {
                     touchStarted = true;
                     currentTag = hit.collider.tag;
                     // Seeding the last position at press time keeps the first frame's delta at
                     // zero instead of a jump from a stale position.
-                    mouseLastPos = (Vector2) Input.mousePosition;
+                    mouseLastPos = Input.mousePosition;
                     mouseDeltaPos = Vector2.zero;
                 }
             }
             
             if (touchStarted && (Input.touchCount == 1 || !multiTouch))
             {
-                Vector2 mousePos = (Vector2) Input.mousePosition;
+                Vector2 mousePos = Input.mousePosition;
                 // Delta is per frame: moving from x=100 to x=110 gives 10.
                 mouseDeltaPos = mousePos - mouseLastPos;
                 mouseLastPos = mousePos;
@@ -51,8 +51,7 @@ public class Interface : MonoBehaviour
                 {
                     // The tag is fixed at press time, so the drag keeps acting on the same handle
                     // even if the pointer leaves its collider.
-                    String tag = currentTag;
-                    if (tag != null && tag == "startTangent")
+                    if (currentTag == "startTangent")
                     {
                         // The tangent changes only when its current value plus delta.x/5 exceeds
                         // 1.
@@ -60,24 +59,24 @@ public class Interface : MonoBehaviour
                             theSweeperScript.tangentCurveStart = theSweeperScript.tangentCurveStart + mouseDeltaPos.x * Time.deltaTime;
                         theSweeperScript.forceUpdate = true;
                     }
-                    else if (tag != null && tag == "targetTangent")
+                    else if (currentTag == "targetTangent")
                     {
                         if (!(theSweeperScript.tangentCurveTarget + mouseDeltaPos.x / 5f <= 1f))
                             theSweeperScript.tangentCurveTarget = theSweeperScript.tangentCurveTarget + mouseDeltaPos.x * Time.deltaTime;
                         theSweeperScript.forceUpdate = true;
                     }
-                    else if (tag != null && tag == "startAngle")
+                    else if (currentTag == "startAngle")
                     {
                         // Vertical delta scaled by 3 and frame time: 10 px at 0.016 s adds 0.48.
                         theSweeperScript.startAngle = theSweeperScript.startAngle + mouseDeltaPos.y * 3f * Time.deltaTime;
                         theSweeperScript.forceUpdate = true;
                     }
-                    else if (tag != null && tag == "midAngle")
+                    else if (currentTag == "midAngle")
                     {
                         theSweeperScript.midAngle = theSweeperScript.midAngle + mouseDeltaPos.y * 3f * Time.deltaTime;
                         theSweeperScript.forceUpdate = true;
                     }
-                    else if (tag != null && tag == "targetAngle")
+                    else if (currentTag == "targetAngle")
                     {
                         theSweeperScript.endAngle = theSweeperScript.endAngle + mouseDeltaPos.y * 3f * Time.deltaTime;
                         theSweeperScript.forceUpdate = true;
