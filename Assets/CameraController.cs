@@ -53,7 +53,6 @@ public class CameraController : MonoBehaviour
 		// Update is called once per frame
 		void Update ()
 		{
-				float dTime = Time.deltaTime;
 				if (!InputControllerScript.isMainItem && !InputControllerScript.isMenuItem) {
 						if (!multiTouch) {
 				
@@ -138,13 +137,13 @@ public class CameraController : MonoBehaviour
 												// between 0 and maxY.
 												if(!((cameraTarget.position.y<=0 && deltaY1>=0) ||  (cameraTarget.position.y>=maxY && deltaY1<=0)))
 												{
-													Vector3 tmp = cameraTarget.position;
-													tmp.y = cameraTarget.position.y - deltaY1 * dTime;
-													cameraTarget.position = tmp;
+													Vector3 targetPosition = cameraTarget.position;
+													targetPosition.y = cameraTarget.position.y - deltaY1 * Time.deltaTime;
+													cameraTarget.position = targetPosition;
 														
-													Vector3 tmp1 = transform.position;
-													tmp1.y = transform.position.y - deltaY1 * dTime;
-													transform.position = tmp1;
+													Vector3 cameraPosition = transform.position;
+													cameraPosition.y = transform.position.y - deltaY1 * Time.deltaTime;
+													transform.position = cameraPosition;
 											}
 										}
 								} 

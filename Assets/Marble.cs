@@ -32,17 +32,12 @@ public class Marble : MonoBehaviour
     /// </summary>
     public virtual void OnCollisionStay(Collision collision)
     {
-        Vector3 zero = Vector3.zero;
-        ContactPoint[] array = collision.contacts;
-        int num = 0;
-        int num2 = array.Length;
-        while (num < num2)
+        Vector3 normalSum = Vector3.zero;
+        foreach (ContactPoint contactPoint in collision.contacts)
         {
-            ContactPoint contactPoint = array[num];
-            zero += contactPoint.normal;
-            num++;
+            normalSum += contactPoint.normal;
         }
-        theMarbleCamScript.collisionNormal = zero / collision.contacts.Length;
+        theMarbleCamScript.collisionNormal = normalSum / collision.contacts.Length;
         theMarbleCamScript.isInContact = true;
     }
 
