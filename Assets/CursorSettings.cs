@@ -43,7 +43,7 @@ public class CursorSettings : MonoBehaviour
 				yCubeLevels = levelManagerScript.yHeight;
 				cubeWidth = levelManagerScript.offset;
 				// Integer division picks the middle tile. Example: xSteps 5 gives 2, so x = 4.
-				transform.position = new Vector3 (Mathf.Floor (xSteps / 2) * 2, 1, Mathf.Floor (zSteps / 2) * 2);
+				transform.position = new Vector3 (Mathf.Floor (xSteps / 2) * cubeWidth, 1, Mathf.Floor (zSteps / 2) * cubeWidth);
 				checkForInterface ();
 		}
 	
@@ -136,7 +136,7 @@ public class CursorSettings : MonoBehaviour
 				foreach (GameObject i in cursors) {
 						foreach (GameObject j in cubes) {
 								// The floored modulo keeps negative odd y from being skipped, as
-								// the plain % above would do.
+								// a plain % would do.
 								if (modulo (i.transform.position.x, 2) == 0) {
 										if (modulo (i.transform.position.y, 2) == 1) {
 												if (modulo (i.transform.position.z, 2) == 0) {
@@ -177,12 +177,12 @@ public class CursorSettings : MonoBehaviour
 								if(levelManagerScript.vibraSetting)theVibrateScript.vibrate (50);
 								transform.position = transform.position + m * cubeWidth;
 								checkForInterface ();
-								GameObject tempPos = getCursorObj ("cursor");
-								if (tempPos != null) {
-										if (tempPos.GetComponentInChildren (typeof(Test4)) != null) {
-												(tempPos.GetComponentInChildren (typeof(Test4)) as Test4).forceUpdate=true;
-										} else if (tempPos.GetComponentInChildren (typeof(TargetVar)) != null) {
-												((tempPos.GetComponentInChildren (typeof(TargetVar)) as TargetVar).startObject.GetComponentInChildren (typeof(Test4)) as Test4).forceUpdate=true;
+								GameObject editObject = getCursorObj ("cursor");
+								if (editObject != null) {
+										if (editObject.GetComponentInChildren (typeof(Test4)) != null) {
+												(editObject.GetComponentInChildren (typeof(Test4)) as Test4).forceUpdate=true;
+										} else if (editObject.GetComponentInChildren (typeof(TargetVar)) != null) {
+												((editObject.GetComponentInChildren (typeof(TargetVar)) as TargetVar).startObject.GetComponentInChildren (typeof(Test4)) as Test4).forceUpdate=true;
 										}
 								}
 						}
@@ -199,17 +199,16 @@ public class CursorSettings : MonoBehaviour
 								transform.position = transform.position + m * cubeWidth;
 								// Rounding y drops float drift, so the equality tests against cube
 								// positions still match.
-								float temp = Mathf.Round (transform.position.y);
-								Vector3 temp1 = transform.position;
-								temp1.y = temp;
-								transform.position = temp1;
+								Vector3 position = transform.position;
+								position.y = Mathf.Round (position.y);
+								transform.position = position;
 								checkForInterface ();
-								GameObject tempPos = getCursorObj ("cursor");
-								if (tempPos != null) {
-										if (tempPos.GetComponentInChildren (typeof(Test4)) != null) {
-												(tempPos.GetComponentInChildren (typeof(Test4)) as Test4).forceUpdate=true;
-										} else if (tempPos.GetComponentInChildren (typeof(TargetVar)) != null) {
-												((tempPos.GetComponentInChildren (typeof(TargetVar)) as TargetVar).startObject.GetComponentInChildren (typeof(Test4)) as Test4).forceUpdate=true;
+								GameObject editObject = getCursorObj ("cursor");
+								if (editObject != null) {
+										if (editObject.GetComponentInChildren (typeof(Test4)) != null) {
+												(editObject.GetComponentInChildren (typeof(Test4)) as Test4).forceUpdate=true;
+										} else if (editObject.GetComponentInChildren (typeof(TargetVar)) != null) {
+												((editObject.GetComponentInChildren (typeof(TargetVar)) as TargetVar).startObject.GetComponentInChildren (typeof(Test4)) as Test4).forceUpdate=true;
 										}
 								}
 						}
@@ -223,31 +222,31 @@ public class CursorSettings : MonoBehaviour
 		public void checkForInterface ()
 		{
 				GameObject obj = getObjectAtCursorPos ();
-				bool b = false;
+				bool editCubeOn = false;
 				if (obj != null) {
 						if (obj.GetComponentInChildren (typeof(Test4)) != null) {
 								if ((obj.GetComponentInChildren (typeof(Test4)) as Test4).start != null && 
 										(obj.GetComponentInChildren (typeof(Test4)) as Test4).target != null && (obj.GetComponentInChildren (typeof(Test4)) as Test4).target.tag == "cube") {
 
-										theInterfaceScript.initializeInterface ((obj.GetComponentInChildren (typeof(Test4)) as Test4) as Test4);
-										b = true;
+										theInterfaceScript.initializeInterface (obj.GetComponentInChildren (typeof(Test4)) as Test4);
+										editCubeOn = true;
 								} else {
-										b = false;
+										editCubeOn = false;
 								}
 						} else if (obj.GetComponentInChildren (typeof(TargetVar)) != null) {
 								if ((obj.GetComponentInChildren (typeof(TargetVar)) as TargetVar).startObject != null) {
 										theInterfaceScript.initializeInterface ((obj.GetComponentInChildren (typeof(TargetVar)) as TargetVar).startObject.GetComponentInChildren (typeof(Test4)) as Test4);
-										b = true;
+										editCubeOn = true;
 								} else {
-										b = false;
+										editCubeOn = false;
 								}
 						} else {
-								b = false;
+								editCubeOn = false;
 						}
 				} else {
-						b = false;
+						editCubeOn = false;
 				}
-				theMenuControllerScript.setEditCubeOn (b);
+				theMenuControllerScript.setEditCubeOn (editCubeOn);
 		}
 	
 		/// <summary>
@@ -322,9 +321,9 @@ public class CursorSettings : MonoBehaviour
 		/// </summary>
 		private float modulo (float a, float b)
 		{
-				float _int1 = Mathf.RoundToInt (a);
-				float _int2 = Mathf.RoundToInt (b);
-				return (_int1 - _int2 * Mathf.Floor (_int1 / _int2));
+				float roundedA = Mathf.RoundToInt (a);
+				float roundedB = Mathf.RoundToInt (b);
+				return (roundedA - roundedB * Mathf.Floor (roundedA / roundedB));
 		}
 
 	
