@@ -59,7 +59,7 @@ public class Test4 : MonoBehaviour
         // stay in newMesh as the source for every rebuild.
         GameObject testPrefab = (GameObject)Instantiate(pre, tempPos, Quaternion.identity);
         newMesh = testPrefab.GetComponent<MeshFilter>().mesh;
-        Destroy(testPrefab.gameObject); 
+        Destroy(testPrefab); 
         
     }
 
@@ -74,12 +74,9 @@ public class Test4 : MonoBehaviour
             transform.rotation = start.rotation;
             transform.position = start.position;
 
-            Vector3 cPoint;
-
             for (int i = 0; i < steps + 1; i++)
             {
-                cPoint = CalcPoint(i);
-                pathPoints[i].point = cPoint;
+                pathPoints[i].point = CalcPoint(i);
 
                 if (i == 0)
                 {
@@ -104,7 +101,6 @@ public class Test4 : MonoBehaviour
             for (int i = 1; i < steps; i++)
             {
                 aPointVec = pathPoints[i].point - pathPoints[(i - 1)].point;
-                bPointVec = new Vector3();
 
                 if (i == steps)
                     bPointVec = pathPoints[i].forwardDirection;
@@ -114,28 +110,27 @@ public class Test4 : MonoBehaviour
                 finalPointVec = Vector3.Lerp(aPointVec, bPointVec, 0.5f);
                 pathPoints[i].forwardDirection = transform.InverseTransformDirection(finalPointVec);
             }
-            Quaternion tempQuaternion;
+            Quaternion turn;
 
             // Carries the up vector along the path by the smallest turn between neighbouring
             // directions, so the track does not flip between samples.
             for (int i = 1; i < steps + 1; i++)
             {
-                tempQuaternion = Quaternion.FromToRotation(pathPoints[(i - 1)].forwardDirection, pathPoints[i].forwardDirection);
-                 pathPoints[i].upSideDirection = tempQuaternion * pathPoints[(i - 1)].upSideDirection;
+                turn = Quaternion.FromToRotation(pathPoints[(i - 1)].forwardDirection, pathPoints[i].forwardDirection);
+                 pathPoints[i].upSideDirection = turn * pathPoints[(i - 1)].upSideDirection;
 
             }
 
-            float tempFloat;
-            Quaternion specialQuaternion;
+            float twistAngle;
+            Quaternion twist;
             for (int i = 0; i < steps+1; i++)
             {
-                tempFloat = new float();
-                tempFloat = GetInterpolated(i);
+                twistAngle = GetInterpolated(i);
 
                 // Adds the twist angle at each sample, turning about its forward direction.
-                specialQuaternion = Quaternion.AngleAxis(tempFloat, pathPoints[i].forwardDirection);
+                twist = Quaternion.AngleAxis(twistAngle, pathPoints[i].forwardDirection);
 
-                pathPoints[i].upSideDirection = specialQuaternion * pathPoints[i].upSideDirection;
+                pathPoints[i].upSideDirection = twist * pathPoints[i].upSideDirection;
             }
 
             for (int i = 0; i < steps + 1; i++)
@@ -193,8 +188,6 @@ public class Test4 : MonoBehaviour
         b = start.transform.up * tangentCurveStart;
         c = target.transform.up * tangentCurveTarget;
         
-        final = Vector3.zero;
-        
         float t = num / steps;
         
         float h1 = (2 * Mathf.Pow(t, 3) - 3 * Mathf.Pow(t, 2) + 1);
@@ -218,23 +211,23 @@ public class Test4 : MonoBehaviour
         float final;
         float remain = Mathf.Ceil((steps+1)/2)-1;
 
-        if (a < Mathf.Ceil((steps + 1) / 2) - 1)
+        if (a < remain)
         {
-                temp = a / (remain);
+                temp = a / remain;
 
                 final = startAngle * (2 * Mathf.Pow(temp, 3) - 3 * Mathf.Pow(temp, 2) + 1);
                 final += midAngle * (-2 * Mathf.Pow(temp, 3) + 3 * Mathf.Pow(temp, 2));
 
                 return final;
         }
-        else if (a == Mathf.Ceil((steps+1)/2)-1)
+        else if (a == remain)
         {
             final = midAngle;
             return final;
         }
         else
         {
-            temp = (a - (remain)) / ((steps + 1 - (remain))-1);
+            temp = (a - remain) / ((steps + 1 - remain)-1);
 
             final = midAngle * (2 * Mathf.Pow(temp, 3) - 3 * Mathf.Pow(temp, 2) + 1);
             final += endAngle * (-2 * Mathf.Pow(temp, 3) + 3 * Mathf.Pow(temp, 2));
