@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The purchase record, billing and vibration (JOBS P1 to P3).</summary>
+/// <summary>The purchase record, billing and vibration.</summary>
 public class AndroidTests : Game
 {
 	static string PurchaseFile { get { return Path.Combine (Application.persistentDataPath, "AndroidPurchases.PUR"); } }
@@ -17,7 +17,7 @@ public class AndroidTests : Game
 	}
 
 	[Fact]
-	public void P1_RecordedPurchase_IsEncryptedAndFoundAfterARestart ()
+	public void RecordedPurchase_IsEncryptedAndFoundAfterARestart ()
 	{
 		Host.Start ();
 		AndroidPurchases.UpdatePurchase (Info ("mode_creative", "PURCHASED"));
@@ -30,7 +30,7 @@ public class AndroidTests : Game
 	}
 
 	[Fact]
-	public void P1_StateOtherThanPurchased_IsNotRecorded ()
+	public void StateOtherThanPurchased_IsNotRecorded ()
 	{
 		Host.Start ();
 		AndroidPurchases.UpdatePurchase (Info ("mode_creative", "REFUNDED"));
@@ -40,7 +40,7 @@ public class AndroidTests : Game
 	}
 
 	[Fact]
-	public void P2_Billing_RestoresNothing_AndAPurchaseIsNeverMade ()
+	public void Billing_RestoresNothing_AndAPurchaseIsNeverMade ()
 	{
 		Host.Start ();
 		Assert.False (AndroidPurchases.HasPurchased ());
@@ -53,14 +53,14 @@ public class AndroidTests : Game
 	}
 
 	[Fact]
-	public void P3_MovingTheCursorWithVibrationOn_ReachesTheVibrator ()
+	public void MovingTheCursorWithVibrationOn_ReachesTheVibrator ()
 	{
 		Play ("newGame", "ok", "beginLevels");
 		Assert.Contains ("vibrate 50 ms", Output (() => Host.Step ("xPlus")));
 	}
 
 	[Fact]
-	public void P3_VibrationOff_OrNoVibrator_NothingVibrates ()
+	public void VibrationOff_OrNoVibrator_NothingVibrates ()
 	{
 		Play ("options", "vibration", "back", "newGame", "ok", "beginLevels");
 		Assert.DoesNotContain ("vibrate", Output (() => Host.Step ("xPlus")));

@@ -2,14 +2,14 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Scene 1: stage setup, floor, pieces, checkpoints, cursor, edit button (JOBS G1 to G6, G14).</summary>
+/// <summary>Scene 1: stage setup, floor, pieces, checkpoints, cursor, edit button.</summary>
 public class LevelTests : Game
 {
 	static LevelManager Level { get { return Host.Find<LevelManager> (); } }
 	static CursorSettings Cursor { get { return Host.Find<CursorSettings> (); } }
 
 	[Fact]
-	public void G1_LevelMode_SetsTheStageOfTheStoredLevel ()
+	public void LevelMode_SetsTheStageOfTheStoredLevel ()
 	{
 		PlayerPrefs.SetInt ("KEY_ISLEVEL", 1);
 		Host.Start ();
@@ -28,7 +28,7 @@ public class LevelTests : Game
 	}
 
 	[Fact]
-	public void G1_LevelWithMarbleStartsAndBlocs_AndTheLastLevel ()
+	public void LevelWithMarbleStartsAndBlocs_AndTheLastLevel ()
 	{
 		PlayLevel (16);
 		Assert.Equal (new Vector3 (4, 9, 2), Level.marbleStarts [0]);
@@ -40,7 +40,7 @@ public class LevelTests : Game
 	}
 
 	[Fact]
-	public void G1_FreeBuild_AllowsEveryCubeAndLoadsTheSlotsLayout ()
+	public void FreeBuild_AllowsEveryCubeAndLoadsTheSlotsLayout ()
 	{
 		PlayFreeBuild ("3 2 1 4 0 0 0.7071068 0.7071068;5 0 3 0 0 0 0 1");
 		Assert.Equal (3529, Level.levelIndex);
@@ -55,14 +55,14 @@ public class LevelTests : Game
 	}
 
 	[Fact]
-	public void G1_EmptySlot_PlacesNothing ()
+	public void EmptySlot_PlacesNothing ()
 	{
 		PlayFreeBuild ("");
 		Assert.Empty (GameObject.FindGameObjectsWithTag ("cube"));
 	}
 
 	[Fact]
-	public void G2_Floor_IsAGridOfTheStagesTile ()
+	public void Floor_IsAGridOfTheStagesTile ()
 	{
 		PlayLevel (2);
 		GameObject[] tiles = System.Array.FindAll (PlayerLoop.Objects, go => go.name == "tile02");
@@ -72,7 +72,7 @@ public class LevelTests : Game
 	}
 
 	[Fact]
-	public void G3_StagePieces_StandAtTheStagesPositions ()
+	public void StagePieces_StandAtTheStagesPositions ()
 	{
 		PlayLevel (2);
 		CheckPointGenerator generator = Host.Find<CheckPointGenerator> ();
@@ -92,7 +92,7 @@ public class LevelTests : Game
 	}
 
 	[Fact]
-	public void G4_ReachingEveryCheckpoint_RaisesTheLevelAndShowsDone ()
+	public void ReachingEveryCheckpoint_RaisesTheLevelAndShowsDone ()
 	{
 		PlayLevel (1);
 		GameObject[] checkpoints = Host.Find<CheckPointGenerator> ().checkPointsObj;
@@ -122,7 +122,7 @@ public class LevelTests : Game
 	}
 
 	[Fact]
-	public void G5_Cursor_StartsInTheMiddleAndMovesOneCell ()
+	public void Cursor_StartsInTheMiddleAndMovesOneCell ()
 	{
 		PlayLevel (10);
 		Assert.Equal (new Vector3 (4, 1, 2), Cursor.transform.position);
@@ -133,7 +133,7 @@ public class LevelTests : Game
 	}
 
 	[Fact]
-	public void G5_Cursor_StaysInsideTheBoxAtBothEndsOfEachAxis ()
+	public void Cursor_StaysInsideTheBoxAtBothEndsOfEachAxis ()
 	{
 		PlayLevel (9);
 		foreach (string arrow in new[] { "xPlus", "xPlus", "zPlus", "zPlus", "yPlus", "yPlus", "yPlus" })
@@ -145,7 +145,7 @@ public class LevelTests : Game
 	}
 
 	[Fact]
-	public void G5_CursorHeight_IsRounded ()
+	public void CursorHeight_IsRounded ()
 	{
 		PlayLevel (1);
 		Cursor.transform.position = new Vector3 (6, 1.0004f, 0);
@@ -154,7 +154,7 @@ public class LevelTests : Game
 	}
 
 	[Fact]
-	public void G5_RotateMode_TurnsThePieceUnderTheCursorAndRefreshesItsTrack ()
+	public void RotateMode_TurnsThePieceUnderTheCursorAndRefreshesItsTrack ()
 	{
 		PlayLevel (1);
 		GameObject piece = (GameObject)Object.Instantiate (Level.cubeArray [10], Cursor.transform.position, Quaternion.identity);
@@ -175,7 +175,7 @@ public class LevelTests : Game
 	}
 
 	[Fact]
-	public void G5_Queries_AnswerFromTheScene ()
+	public void Queries_AnswerFromTheScene ()
 	{
 		PlayLevel (2);
 		Cursor.transform.position = new Vector3 (8, 5, 0);
@@ -214,7 +214,7 @@ public class LevelTests : Game
 	}
 
 	[Fact]
-	public void G6_EditButton_IsOnOnlyOverALinkedTrackPiece ()
+	public void EditButton_IsOnOnlyOverALinkedTrackPiece ()
 	{
 		PlayFreeBuildWithTrack ();
 		Assert.Single (GameObject.FindGameObjectsWithTag ("editCube"));
@@ -227,7 +227,7 @@ public class LevelTests : Game
 	}
 
 	[Fact]
-	public void G14_DetectAndDelete_ReadsTheLevelFlagAndClearsItsCount ()
+	public void DetectAndDelete_ReadsTheLevelFlagAndClearsItsCount ()
 	{
 		PlayLevel (1);
 		DetectAndDelete detect = Host.Find<DetectAndDelete> ();

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The marble and the pieces' own scripts (JOBS G12, G13), and the host's start.</summary>
+/// <summary>The marble and the pieces' own scripts, and the host's start.</summary>
 public class MarbleTests : Game
 {
 	static Rigidbody Marble { get { return GameObject.Find ("Marble").GetComponent<Rigidbody> (); } }
@@ -20,7 +20,7 @@ public class MarbleTests : Game
 	}
 
 	[Fact]
-	public void G12_Accelerator_TriplesTheSpeedCappedAt15 ()
+	public void Accelerator_TriplesTheSpeedCappedAt15 ()
 	{
 		Play ("newGame", "ok", "beginLevels");
 		GameObject accelerator = Piece (5);
@@ -34,7 +34,7 @@ public class MarbleTests : Game
 	}
 
 	[Fact]
-	public void G12_Trampolin_PushesTheMarbleUp ()
+	public void Trampolin_PushesTheMarbleUp ()
 	{
 		Play ("newGame", "ok", "beginLevels");
 		Piece (6).SendMessage ("OnTriggerEnter", Marble.GetComponent<Collider> ());
@@ -42,7 +42,7 @@ public class MarbleTests : Game
 	}
 
 	[Fact]
-	public void G12_Marble_StaysAwakeAndTurnsItsCameraToItsMotion ()
+	public void Marble_StaysAwakeAndTurnsItsCameraToItsMotion ()
 	{
 		Play ("newGame", "ok", "beginLevels");
 		MarbleCam1 cam = Host.Find<MarbleCam1> ();
@@ -62,7 +62,7 @@ public class MarbleTests : Game
 	}
 
 	[Fact]
-	public void G12_MarbleSound_ClicksOnFirstContactButNotWithinATenthOfASecond ()
+	public void MarbleSound_ClicksOnFirstContactButNotWithinATenthOfASecond ()
 	{
 		Play ("newGame", "ok", "beginLevels");
 		MarbleSound sound = Host.Find<MarbleSound> ();
@@ -87,7 +87,7 @@ public class MarbleTests : Game
 	}
 
 	[Fact]
-	public void G13_Pieces_HemiTintsWheelSpinsInitGivesTheSweepItsCollider ()
+	public void Pieces_HemiTintsWheelSpinsInitGivesTheSweepItsCollider ()
 	{
 		Play ("newGame", "ok", "beginLevels");
 		Mesh hemi = Piece (8).GetComponent<MeshFilter> ().mesh;

@@ -1,13 +1,13 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Scene 0, the main menu (JOBS M1 to M8).</summary>
+/// <summary>Scene 0, the main menu.</summary>
 public class MenuTests : Game
 {
 	static MainMenu Menu { get { return Host.Find<MainMenu> (); } }
 
 	[Fact]
-	public void M1_MenuOpens_InStoredLanguage_WithoutContinue_VibrationOffWithoutVibrator ()
+	public void MenuOpens_InStoredLanguage_WithoutContinue_VibrationOffWithoutVibrator ()
 	{
 		PlayerPrefs.SetInt ("KEY_VIBRATION", 1);
 		SystemInfo.supportsVibration = false;
@@ -22,7 +22,7 @@ public class MenuTests : Game
 	}
 
 	[Fact]
-	public void M1_EnglishAndStoredLevel_ShowEnglishTitlesAndContinue ()
+	public void EnglishAndStoredLevel_ShowEnglishTitlesAndContinue ()
 	{
 		PlayerPrefs.SetInt ("KEY_LANGUAGE", 1);
 		PlayerPrefs.SetInt ("KEY_CURRENTLEVEL", 3);
@@ -34,7 +34,7 @@ public class MenuTests : Game
 	}
 
 	[Fact]
-	public void M2_NewGameThenOk_SlidesTheTaskDescriptionIn ()
+	public void NewGameThenOk_SlidesTheTaskDescriptionIn ()
 	{
 		Play ("newGame");
 		Assert.Equal (new Vector3 (4.8f, 3.7f, 0), Menu.okText.localPosition);
@@ -44,7 +44,7 @@ public class MenuTests : Game
 	}
 
 	[Fact]
-	public void M2_ContinueThenOk_LoadsTheStoredLevel ()
+	public void ContinueThenOk_LoadsTheStoredLevel ()
 	{
 		PlayerPrefs.SetInt ("KEY_CURRENTLEVEL", 2);
 		Play ("continue");
@@ -56,7 +56,7 @@ public class MenuTests : Game
 	}
 
 	[Fact]
-	public void M2_ContinueAtLevel21_ShowsTheAllDonePanel ()
+	public void ContinueAtLevel21_ShowsTheAllDonePanel ()
 	{
 		PlayerPrefs.SetInt ("KEY_CURRENTLEVEL", 21);
 		Play ("continue", "ok");
@@ -65,7 +65,7 @@ public class MenuTests : Game
 	}
 
 	[Fact]
-	public void M2_Sandbox_WithoutPurchaseLoadsTheStore_WithItOpensTheSlots ()
+	public void Sandbox_WithoutPurchaseLoadsTheStore_WithItOpensTheSlots ()
 	{
 		Play ("sandbox");
 		Assert.Equal (2, PlayerLoop.loadedLevel);
@@ -78,7 +78,7 @@ public class MenuTests : Game
 	}
 
 	[Fact]
-	public void M3_BeginLevels_StartsLevelOne ()
+	public void BeginLevels_StartsLevelOne ()
 	{
 		PlayerPrefs.SetInt ("KEY_CURRENTLEVEL", 5);
 		Play ("newGame", "ok", "beginLevels");
@@ -89,7 +89,7 @@ public class MenuTests : Game
 	}
 
 	[Fact]
-	public void M4_Language_SwitchesEveryTitleBothWays ()
+	public void Language_SwitchesEveryTitleBothWays ()
 	{
 		Play ("language");
 		Assert.Equal ("Delete slot?", Menu.titles [11].GetComponent<TextMesh> ().text);
@@ -103,7 +103,7 @@ public class MenuTests : Game
 	}
 
 	[Fact]
-	public void M5_OptionsVibration_TogglesSettingAndLabel ()
+	public void OptionsVibration_TogglesSettingAndLabel ()
 	{
 		Play ("options", "vibration");
 		Assert.Equal (0, PlayerPrefs.GetInt ("KEY_VIBRATION"));
@@ -114,7 +114,7 @@ public class MenuTests : Game
 	}
 
 	[Fact]
-	public void M5_WithoutVibrator_VibrationStaysOff ()
+	public void WithoutVibrator_VibrationStaysOff ()
 	{
 		SystemInfo.supportsVibration = false;
 		Play ("options", "vibration");
@@ -123,7 +123,7 @@ public class MenuTests : Game
 	}
 
 	[Fact]
-	public void M6_SaveSlot_WithPurchaseStartsFreeBuildInThatSlot ()
+	public void SaveSlot_WithPurchaseStartsFreeBuildInThatSlot ()
 	{
 		Host.Start ();
 		OpenSlots ();
@@ -135,7 +135,7 @@ public class MenuTests : Game
 	}
 
 	[Fact]
-	public void M6_SaveSlot_WithoutPurchaseLoadsTheStore ()
+	public void SaveSlot_WithoutPurchaseLoadsTheStore ()
 	{
 		Host.Start ();
 		OpenSlots ();
@@ -146,7 +146,7 @@ public class MenuTests : Game
 	}
 
 	[Fact]
-	public void M7_DeleteSlot_RemovesItsLayoutAndHidesItsSymbol ()
+	public void DeleteSlot_RemovesItsLayoutAndHidesItsSymbol ()
 	{
 		PlayerPrefs.SetString (SaveManager.savegameKey (1), "3 2 1 0 0 0 0 1");
 		Host.Start ();
@@ -166,7 +166,7 @@ public class MenuTests : Game
 	}
 
 	[Fact]
-	public void M8_Back_SlidesToTheMainPanelThenQuits ()
+	public void Back_SlidesToTheMainPanelThenQuits ()
 	{
 		Play ("options");
 		Assert.Equal (new Vector3 (0, -15.5f, 0), Menu.menuHolder.position);

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Track pieces, handles, camera, menu hit test and zoom (JOBS G7 to G11).</summary>
+/// <summary>Track pieces, handles, camera, menu hit test and zoom.</summary>
 public class ViewTests : Game
 {
 	static Test4 Track { get { return GameObject.Find ("cube10").GetComponentInChildren<Test4> (); } }
@@ -33,7 +33,7 @@ public class ViewTests : Game
 	}
 
 	[Fact]
-	public void G7_TrackPiece_KeepsItsShapeWhenStraight_AndTurnsWhenTwisted ()
+	public void TrackPiece_KeepsItsShapeWhenStraight_AndTurnsWhenTwisted ()
 	{
 		PlayFreeBuildWithTrack ();
 		Vector3[] straight = Vertices;
@@ -56,7 +56,7 @@ public class ViewTests : Game
 	}
 
 	[Fact]
-	public void G7_MovedTarget_BendsThePiece ()
+	public void MovedTarget_BendsThePiece ()
 	{
 		PlayFreeBuildWithTrack ();
 		Vector3[] straight = Vertices;
@@ -68,7 +68,7 @@ public class ViewTests : Game
 	}
 
 	[Fact]
-	public void G8_DraggingAHandle_ChangesThePieceAndRebuildsIt ()
+	public void DraggingAHandle_ChangesThePieceAndRebuildsIt ()
 	{
 		PlayFreeBuildWithTrack ();
 		Vector3 camera = Cam.position;
@@ -84,7 +84,7 @@ public class ViewTests : Game
 	}
 
 	[Fact]
-	public void G8_Tangent_ChangesOnlyAboveItsThreshold ()
+	public void Tangent_ChangesOnlyAboveItsThreshold ()
 	{
 		PlayFreeBuildWithTrack ();
 		Host.Tap ("startTangent");
@@ -96,7 +96,7 @@ public class ViewTests : Game
 	}
 
 	[Fact]
-	public void G9_Camera_StartsCentredAndAMouseDragOrbits ()
+	public void Camera_StartsCentredAndAMouseDragOrbits ()
 	{
 		PlayLevel (1);
 		Assert.Equal (new Vector3 (5, 0, 0), Target.position);
@@ -109,7 +109,7 @@ public class ViewTests : Game
 	}
 
 	[Fact]
-	public void G9_MultiTouch_OneFingerOrbits_TwoZoomWithinLimitsAndMoveTheHeight ()
+	public void MultiTouch_OneFingerOrbits_TwoZoomWithinLimitsAndMoveTheHeight ()
 	{
 		Input.multiTouchEnabled = true;
 		PlayLevel (1);
@@ -133,7 +133,7 @@ public class ViewTests : Game
 	}
 
 	[Fact]
-	public void G10_MenuHitTest_SetsIsMenuItemOnlyOnAMenuItem ()
+	public void MenuHitTest_SetsIsMenuItemOnlyOnAMenuItem ()
 	{
 		PlayLevel (1);
 		InputController input = Host.Find<InputController> ();
@@ -152,7 +152,7 @@ public class ViewTests : Game
 	}
 
 	[Fact]
-	public void G11_ZoomButton_MovesTheCameraAlongItsView ()
+	public void ZoomButton_MovesTheCameraAlongItsView ()
 	{
 		PlayLevel (1);
 		Vector3 forward = Cam.forward;
