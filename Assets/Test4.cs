@@ -207,16 +207,16 @@ public class Test4 : MonoBehaviour
     /// </summary>
     public float GetInterpolated(float a)
     {
-        float temp;
+        float t;
         float final;
         float remain = Mathf.Ceil((steps+1)/2)-1;
 
         if (a < remain)
         {
-                temp = a / remain;
+                t = a / remain;
 
-                final = startAngle * (2 * Mathf.Pow(temp, 3) - 3 * Mathf.Pow(temp, 2) + 1);
-                final += midAngle * (-2 * Mathf.Pow(temp, 3) + 3 * Mathf.Pow(temp, 2));
+                final = startAngle * (2 * Mathf.Pow(t, 3) - 3 * Mathf.Pow(t, 2) + 1);
+                final += midAngle * (-2 * Mathf.Pow(t, 3) + 3 * Mathf.Pow(t, 2));
 
                 return final;
         }
@@ -227,10 +227,10 @@ public class Test4 : MonoBehaviour
         }
         else
         {
-            temp = (a - remain) / ((steps + 1 - remain)-1);
+            t = (a - remain) / ((steps + 1 - remain)-1);
 
-            final = midAngle * (2 * Mathf.Pow(temp, 3) - 3 * Mathf.Pow(temp, 2) + 1);
-            final += endAngle * (-2 * Mathf.Pow(temp, 3) + 3 * Mathf.Pow(temp, 2));
+            final = midAngle * (2 * Mathf.Pow(t, 3) - 3 * Mathf.Pow(t, 2) + 1);
+            final += endAngle * (-2 * Mathf.Pow(t, 3) + 3 * Mathf.Pow(t, 2));
 
             return final;
         }
